@@ -56,7 +56,7 @@ public class MarkerButton : MonoBehaviour
 		void LateUpdate () 
 		{
 			// fix to screen
-			if(DefaultTrackableEventHandler.isTracking == false) return;
+			if(TrackableBehaviourHandler.isTracking == false) return;
 			FixToScreen();
 			
 			// tooFar makes each fade start once per crossing rather than every frame past the
