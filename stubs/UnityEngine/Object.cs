@@ -181,6 +181,8 @@ namespace UnityEngine {
 			return components.OfType<T>().FirstOrDefault();
 		}
 
+		public T[] GetComponents<T>() where T : Component => components.OfType<T>().ToArray();
+
 		public T GetComponentInChildren<T>() where T : Component {
 
 			return GetComponentsInChildren<T>().FirstOrDefault();
