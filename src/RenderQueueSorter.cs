@@ -16,9 +16,6 @@ public class RenderQueueSorter : MonoBehaviour
 	
 	static bool queuesSet = false;
 	
-	/// <summary>
-	/// The static flag is read here but never set in this class.
-	/// </summary>
 	void Awake ()
 	{
 		// Skip if the queues were already set, because the materials are shared objects.
@@ -39,6 +36,7 @@ public class RenderQueueSorter : MonoBehaviour
 			}
 		}
 		
+		queuesSet = true;
 		Destroy(this);
 	}
 }

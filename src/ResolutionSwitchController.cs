@@ -81,9 +81,7 @@ public class ResolutionSwitchController : MonoBehaviour
 			    scanFrame.transform.localScale = newScale;
 		    }
 		    
-		    // Integer maths: e.g. 768 * 16 / 15 = 819 after truncation, and RoundToInt cannot
-		    // round it back up.
-		    int newHeight = Mathf.RoundToInt( mRoot.manualHeight * 16 / 15 );
+		    int newHeight = Mathf.RoundToInt( mRoot.manualHeight * 16f / 15 );
 		 	mRoot.manualHeight = newHeight;
 		    
 		    
@@ -113,7 +111,7 @@ public class ResolutionSwitchController : MonoBehaviour
 		    // overrides the 960 set above when both apply.
 		    if( Screen.height >= 768 ) // HD
 		    {
-		    	int newHeight = Mathf.RoundToInt( mRoot.manualHeight * 16 / 15 );
+		    	int newHeight = Mathf.RoundToInt( mRoot.manualHeight * 16f / 15 );
 		 		mRoot.manualHeight = newHeight;
 		 		if( scanFrame != null )
 		    	{
