@@ -111,7 +111,7 @@ public class ExampleTests {
 	public void Right_and_left_page_through_the_topic(){
 
 		string output = Run("tap TMS", "wait 0.6", "tap Right", "tap Right", "tap Close", "wait 0.5",
-			"show TMS 1", "show TMS 2", "wait 0.6", "show TMS 1", "show Bullet(Clone)1",
+			"show TMS 1", "show TMS 2", "wait 0.6", "show TMS 1", "show Bullet(Clone)0", "show Bullet(Clone)1",
 			"tap Right", "wait 1.1", "show Right", "show Left", "tap Right", "tap Left", "wait 1.1",
 			"show TMS 2", "show Bullet(Clone)1", "show Bullet(Clone)2", "tap Left", "wait 1.1", "show Left", "show TMS 1");
 		string[] page1 = Shown(output, "TMS 1"), page2 = Shown(output, "TMS 2");
@@ -120,7 +120,8 @@ public class ExampleTests {
 		Assert.StartsWith("TMS 2: active at (256.0, 0.0, 0.0)", page2[0]);
 		Assert.StartsWith("TMS 1: active at (0.0, 0.0, 0.0)", page1[1]);
 		Assert.Contains("alpha 0.00", page1[1]);
-		Assert.EndsWith("checked", Shown(output, "Bullet(Clone)1")[0]);
+		Assert.EndsWith("| UICheckbox unchecked", Shown(output, "Bullet(Clone)0")[0]);
+		Assert.EndsWith("| UICheckbox checked", Shown(output, "Bullet(Clone)1")[0]);
 		Assert.Contains("Collider disabled", Shown(output, "Right")[0]);
 		Assert.Contains("tap Right: hit nothing", output);
 		Assert.Contains("Collider enabled", Shown(output, "Left")[0]);
