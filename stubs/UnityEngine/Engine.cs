@@ -147,7 +147,7 @@ namespace UnityEngine {
 	public class Camera : Behaviour {
 
 		public static Camera mainCamera => Object.live.OfType<Camera>().FirstOrDefault(c =>
-			c.enabled && c.gameObject.inScene && c.gameObject.active && c.tag == "MainCamera");
+			c.enabled && c.gameObject.activeInScene && c.tag == "MainCamera");
 
 		/// <summary>
 		/// A pinhole camera looking along +z, with a focal length of one screen height.
@@ -306,7 +306,7 @@ namespace UnityEngine {
 
 			foreach(MonoBehaviour mb in Object.live.OfType<MonoBehaviour>().ToArray()){
 
-				if(mb && mb.gameObject.inScene && mb.gameObject.active && when(mb)){
+				if(mb && mb.gameObject.activeInScene && when(mb)){
 
 					yield return mb;
 				}

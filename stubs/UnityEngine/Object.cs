@@ -65,7 +65,7 @@ namespace UnityEngine {
 		public static Object[] FindObjectsOfType(Type type){
 
 			return Cast(live.Where(o => type.IsInstanceOfType(o) && o is Component c &&
-				c.gameObject.inScene && c.gameObject.active), type);
+				c.gameObject.activeInScene), type);
 		}
 
 		internal static Object[] Cast(IEnumerable<Object> found, Type type){
@@ -149,7 +149,7 @@ namespace UnityEngine {
 		}
 
 		internal bool asset => transform.parent ? transform.parent.gameObject.asset : isAsset;
-		internal bool inScene => !destroyed && !asset;
+		internal bool activeInScene => !destroyed && !asset && active;
 
 		public void SetActiveRecursively(bool state){
 
@@ -218,7 +218,7 @@ namespace UnityEngine {
 
 		public static GameObject FindGameObjectWithTag(string tag){
 
-			return live.OfType<GameObject>().FirstOrDefault(g => g.inScene && g.active && g.tag == tag);
+			return live.OfType<GameObject>().FirstOrDefault(g => g.activeInScene && g.tag == tag);
 		}
 	}
 
