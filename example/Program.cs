@@ -132,7 +132,8 @@ static class Program {
 				MarkerButton button => " label alpha " + button.childLabel.alpha.ToString("F2"),
 				Collider collider => collider.enabled ? " enabled" : " disabled",
 				Renderer renderer => renderer.enabled ? " enabled" : " disabled",
-				MeshFilter filter => " vertices " + filter.mesh.vertices.Length,
+				MeshFilter filter => " vertices " + filter.mesh.vertices.Length + " at " +
+					string.Join(" ", filter.mesh.vertices.Select(v => v.ToString()).Distinct()),
 				UIRoot root => " manualHeight " + root.manualHeight,
 				UIAtlas atlas => " replacement " + (atlas.replacement ? atlas.replacement.name : "none"),
 				UIFont font => " replacement " + (font.replacement ? font.replacement.name : "none"),
@@ -161,7 +162,7 @@ static class Program {
 		GameObject imageTarget = Make("Image Target");
 		imageTarget.AddComponent<TrackableBehaviour>().TrackableName = "BrainTarget";
 		TrackableBehaviourHandler handler = imageTarget.AddComponent<TrackableBehaviourHandler>();
-		GameObject brain = Make("Brain", imageTarget);
+		GameObject brain = Make("Brain", imageTarget, 0, 0, 10);
 		brain.AddComponent<CombineMesh>();
 		brain.AddComponent<MeshFilter>().sharedMesh = new Mesh{ vertices = new Vector3[8] };
 		brain.AddComponent<MeshRenderer>();
@@ -169,7 +170,7 @@ static class Program {
 		string[] parts = { "Cortex", "Cerebellum" };
 		for(int i = 0; i < parts.Length; i++){
 
-			MeshFilter part = Make<MeshFilter>(parts[i], brain);
+			MeshFilter part = Make(parts[i], brain, 0, 30 - 50 * i, 25 * i).AddComponent<MeshFilter>();
 			part.sharedMesh = new Mesh{ vertices = new Vector3[6 + 4 * i] };
 			part.gameObject.AddComponent<MeshRenderer>();
 		}

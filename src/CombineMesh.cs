@@ -13,6 +13,7 @@ public class CombineMesh : MonoBehaviour {
 		for(int i = 0; i < filters.Length; i++){
 			
 			combine[i].mesh = filters[i].sharedMesh;
+			combine[i].transform = transform.worldToLocalMatrix * filters[i].transform.localToWorldMatrix;
 			filters[i].gameObject.active = false;
 		}
 		

@@ -201,7 +201,7 @@ public class ExampleTests {
 	public void The_brain_combines_its_child_meshes(){
 
 		string output = Run("show Brain", "show Cortex", "show Cerebellum");
-		Assert.Contains("MeshFilter vertices 24", Shown(output, "Brain")[0]);
+		Assert.Contains("MeshFilter vertices 24 at (0.0, 0.0, 0.0) (0.0, 30.0, 0.0) (0.0, -20.0, 25.0)", Shown(output, "Brain")[0]);
 		Assert.StartsWith("Cortex: inactive", Shown(output, "Cortex")[0]);
 		Assert.StartsWith("Cerebellum: inactive", Shown(output, "Cerebellum")[0]);
 	}

@@ -165,13 +165,32 @@ namespace UnityEngine {
 
 		public void CombineMeshes(CombineInstance[] combine){
 
-			vertices = combine.SelectMany(c => c.mesh.vertices).ToArray();
+			vertices = combine.SelectMany(c => c.mesh.vertices.Select(c.transform.MultiplyPoint3x4)).ToArray();
 		}
 	}
 
 	public struct CombineInstance {
 
 		public Mesh mesh;
+		public Matrix4x4 transform;
+	}
+
+	/// <summary>
+	/// Only translations are built; the default matrix is all zeros, as in Unity.
+	/// </summary>
+	public struct Matrix4x4 {
+
+		Vector3 offset;
+		bool isTranslation;
+
+		internal static Matrix4x4 Translate(Vector3 v) => new Matrix4x4{ offset = v, isTranslation = true };
+
+		public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b){
+
+			return new Matrix4x4{ offset = a.MultiplyPoint3x4(b.offset), isTranslation = a.isTranslation && b.isTranslation };
+		}
+
+		public Vector3 MultiplyPoint3x4(Vector3 point) => isTranslation ? point + offset : offset;
 	}
 
 	public class MeshFilter : Component {

@@ -288,5 +288,8 @@ namespace UnityEngine {
 		/// No rotation or scale: the parent's position plus the local one.
 		/// </summary>
 		public Vector3 position => parentTransform ? parentTransform.position + localPosition : localPosition;
+
+		public Matrix4x4 localToWorldMatrix => Matrix4x4.Translate(position);
+		public Matrix4x4 worldToLocalMatrix => Matrix4x4.Translate(position * -1);
 	}
 }
