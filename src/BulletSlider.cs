@@ -20,7 +20,7 @@ public class BulletSliderOptions{
 [RequireComponent (typeof (UIPanel))]
 public class BulletSlider : MonoBehaviour {
 	
-	private const float spaceBetweenBullets = (float)10;
+	private const float spaceBetweenBullets = 10f;
 	private const float fadeTime = 0.25f;
 	
 	public GameObject parentHolder;
@@ -69,7 +69,7 @@ public class BulletSlider : MonoBehaviour {
 		
 		for(int i = 0; i < options.count; i++){
 			
-			GameObject go = NGUITools.AddChild(parentHolder, bullet.gameObject) as GameObject;
+			GameObject go = NGUITools.AddChild(parentHolder, bullet.gameObject);
 			go.name += i.ToString();
 			UICheckbox cB = go.GetComponent<UICheckbox>();
 			
@@ -84,8 +84,8 @@ public class BulletSlider : MonoBehaviour {
 			// This centres the row: with count 3, spacing 30 and width 20 the offset is (90-20)/2
 			// = 35, so x = -30, 0, 30.
 			go.transform.localPosition = Vector3.right * 
-				((float)i * bulletSpacing + 5 - 
-				((float)options.count * bulletSpacing - widthOfGraphic) / (float)2);
+				(i * bulletSpacing + 5 - 
+				(options.count * bulletSpacing - widthOfGraphic) / 2);
 		}
 		
 		// Fades the whole bullet panel from alpha 0 to 1 over fadeTime.
