@@ -173,7 +173,7 @@ public class InfoButton : MonoBehaviour {
 				}
 				
 				//animate the current Panel away
-				AnimatePanelToSide(Vector2.right * (float)(Screen.width/2), currPanelSet[currPanel + 1]);
+				AnimatePanelToSide(Vector2.right * (Screen.width/2), currPanelSet[currPanel + 1]);
 				// The outgoing page is currPanel + 1 because the index was already decremented.
 				// These lambdas read the static currPanel at each update, not at creation.
 				iTween.ValueTo(currPanelSet[currPanel + 1].gameObject,
@@ -187,7 +187,7 @@ public class InfoButton : MonoBehaviour {
 					})));
 				
 				//animate the new panel in
-				AnimatePanelFromSide(-Vector2.right * (float)(Screen.width/2), currPanelSet[currPanel]);
+				AnimatePanelFromSide(-Vector2.right * (Screen.width/2), currPanelSet[currPanel]);
 				iTween.ValueTo(currPanelSet[currPanel].gameObject,
 				               iTween.Hash(
 					"from",0,
@@ -226,7 +226,7 @@ public class InfoButton : MonoBehaviour {
 				}
 				
 				//animate the current panel away
-				AnimatePanelToSide(-Vector2.right * (float)(Screen.width/2), currPanelSet[currPanel - 1]);
+				AnimatePanelToSide(-Vector2.right * (Screen.width/2), currPanelSet[currPanel - 1]);
 				// The outgoing page is currPanel - 1 and slides left while the new page enters
 				// from the right.
 				iTween.ValueTo(currPanelSet[currPanel - 1].gameObject,
@@ -240,7 +240,7 @@ public class InfoButton : MonoBehaviour {
 					})));
 
 				//animate the new panel in
-				AnimatePanelFromSide(Vector2.right * (float)(Screen.width/2), currPanelSet[currPanel]);
+				AnimatePanelFromSide(Vector2.right * (Screen.width/2), currPanelSet[currPanel]);
 				iTween.ValueTo(currPanelSet[currPanel].gameObject,
 				               iTween.Hash(
 					"from",0,
@@ -404,8 +404,6 @@ public class InfoButton : MonoBehaviour {
 	/// stops.
 	/// </summary>
 	private void AnimatePanelToSide(Vector2 direction, UIPanel panel){
-		
-		Vector3 startPos = panel.transform.localPosition;
 		
 		iTween.MoveTo(panel.gameObject,
 	              iTween.Hash(
