@@ -110,7 +110,7 @@ static class Program {
 
 	/// <summary>
 	/// An object's state: active, local position, rotation and scale, then each component with
-	/// what the jobs change on it.
+	/// what the scripts change on it.
 	/// </summary>
 	static string Describe(Object o){
 
